@@ -1,0 +1,11 @@
+namespace LastLine.Core
+{
+    /// <summary>
+    /// Prerequisite entry; a JSON object without "level" keeps the initializer's 1.
+    /// </summary>
+    public sealed class RequireDef
+    {
+        public string id;
+        public int level = 1; // 默认 1 级
+    }
+}
