@@ -8,11 +8,11 @@ namespace LastLine.Core
     /// </summary>
     public sealed class Mulberry32
     {
-        private uint a;
+        private uint state;
 
         public Mulberry32(uint seed)
         {
-            a = seed;
+            state = seed;
         }
 
         /// <summary>
@@ -23,12 +23,12 @@ namespace LastLine.Core
         {
             // Relies on unchecked uint wraparound; in a checked context these additions and
             // multiplications would throw OverflowException.
-            a += 0x6D2B79F5u; // mod 2^32
-            uint t = a;
+            state += 0x6D2B79F5u; // mod 2^32
+            uint t = state;
             t = (t ^ (t >> 15)) * (t | 1u);
             t ^= t + ((t ^ (t >> 7)) * (t | 61u));
             // The largest uint is 2^32 - 1, so the quotient always stays below 1.
-            return (double)(t ^ (t >> 14)) / 4294967296.0; // 0x100000000
+            return (t ^ (t >> 14)) / 4294967296.0; // 0x100000000
         }
     }
 
