@@ -20,8 +20,8 @@ namespace LastLine.Core
 
         /// <summary>
         /// Euclidean distance without over/underflow: rescale by the
-        /// larger magnitude before squaring, so neither a huge or tiny
-        /// pair of inputs stop an intermediate from erroring out. Plain
+        /// larger magnitude before squaring, so neither a huge nor a tiny
+        /// pair of inputs overflows or underflows an intermediate. Plain
         /// Math.Sqrt(dx*dx + dy*dy) would overflow to Infinity past dx or
         /// dy ≈ 1.34e154.
         /// </summary>
@@ -49,21 +49,12 @@ namespace LastLine.Core
 
             // 4. otherwise: sum of squares, rescaled by the larger input
             // so neither a huge or tiny pair of inputs pushes an
-            // intermediate past Infinity, with a compensation term
-            // carried from the first square into the second.
-            double sum = 0.0;
-            double correction = 0.0;
+            // intermediate past Infinity.
             // One of u, v is exactly 1 and the other lies in [0, 1]. Example: a=3, b=4 gives
             // max=4, u=0.75, v=1, sum=1.5625, sqrt 1.25, times 4 = 5.
             double u = a / max;
-            double term = (u * u) - correction;
-            double next = sum + term;
-            correction = (next - sum) - term;
-            sum = next;
-
             double v = b / max;
-            term = (v * v) - correction;
-            sum += term;
+            double sum = (u * u) + (v * v);
 
             return Math.Sqrt(sum) * max;
         }
