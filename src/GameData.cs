@@ -41,7 +41,7 @@ namespace LastLine.Core
         public double HpMult(int n) => hpMult.c + ((n - 1) * hpMult.perWave);
 
         /// <summary>
-        /// Pack count for a wave: this.packs.c plus one perTwoWaves step
+        /// Pack count for a wave: packs.c plus one perTwoWaves step
         /// for every floor(n/2), so waves 2-3 share a count, as do 4-5
         /// and so on.
         /// </summary>
@@ -50,21 +50,21 @@ namespace LastLine.Core
 
     public sealed class BudgetDef
     {
-        public double c; // this.budget base
-        public double n; // this.budget per-wave
-        public double n2; // this.budget ramp
+        public double c; // base
+        public double n; // per wave
+        public double n2; // ramp, times n squared
     }
 
     public sealed class HpMultDef
     {
-        public double c; // this.hp_mult base
-        public double perWave; // this.hp_mult per-wave
+        public double c; // base
+        public double perWave; // per wave
     }
 
     public sealed class PacksDef
     {
-        public double c; // this.packs base
-        public double perTwoWaves; // this.packs per 2-wave-column
+        public double c; // base
+        public double perTwoWaves; // per two waves
     }
 
     public sealed class RangedDef
