@@ -6,6 +6,6 @@ namespace LastLine.Core
     public sealed class RequireDef
     {
         public string id;
-        public int level = 1; // 默认 1 级
+        public int level = 1; // level 1 by default
     }
 }
