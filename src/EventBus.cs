@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace LastLine.Core
 {
     /// <summary>
-    /// The single event seam. emit(name, payload) to announce; on(name,
+    /// The single event seam. Emit(evt, payload) to announce; On(evt,
     /// fn) to listen and returns an unsubscribe delegate. Compose, don't
     /// edit: a new module taps an existing event instead of modifying the
     /// module that emits it.
@@ -18,7 +18,7 @@ namespace LastLine.Core
 
         /// <summary>
         /// Listen for an event. Returns a delegate that removes this one
-        /// subscription when called. emit() snapshots the handler list
+        /// subscription when called. Emit() snapshots the handler list
         /// before calling anything, so a handler that unsubscribes, or
         /// subscribes to again, mid-emit won't disturb the receivers that
         /// were already queued but haven't run yet.
@@ -38,7 +38,7 @@ namespace LastLine.Core
 
         /// <summary>
         /// Announce an event. Receivers run synchronously, in the order
-        /// they subscribed, and finish before emit() returns.
+        /// they subscribed, and finish before Emit() returns.
         /// </summary>
         public void Emit(string evt, object payload = null)
         {
